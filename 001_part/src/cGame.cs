@@ -288,7 +288,7 @@ public class cGame : MonoBehaviour
 
         if (root != null)
         {
-            if (root.m_rootType == cEnums.eROOT_TYPE.DECK)
+            if (root.m_rootType == cEnums.eROOT_TYPE.DESK)
                 onDeck(root, card, mouseDown);
             else
                 if (root.m_rootType == cEnums.eROOT_TYPE.DESK2)
