@@ -36,11 +36,13 @@ public class cCardRoots {
 	}
 
 	/// <summary>
-	/// The faces of the cards in the root, then of the cards queued to fly to it.
+	/// The faces of the cards in the root, then, if asked, of the cards queued to fly to it.
 	/// </summary>
-	private List<bool> getFacesWithQueued() {
+	private List<bool> getFaces(bool withQueued) {
 		List<bool> faces = new List<bool>();
 		foreach (cCard c in m_cards) faces.Add(c.isOpen);
+		if (!withQueued) return faces;
+
 		foreach (cFlyingCard f in cGame.m_flyingCards) {
 			if (f.m_targetRoot == this) faces.Add(f.m_endOpen);
 		}
@@ -64,11 +66,7 @@ public class cCardRoots {
 		// held cards must not catch the release: it has to hit what lies under them
 		card.m_isCollisionOn = m_rootType != cEnums.eROOT_TYPE.HAND;
 
-		if (m_rootType != cEnums.eROOT_TYPE.HAND) {
-			List<bool> faces = new List<bool>();
-			foreach (cCard c in m_cards) faces.Add(c.isOpen);
-			card.cardPos = getPosAfter(faces);
-		}
+		if (m_rootType != cEnums.eROOT_TYPE.HAND) card.cardPos = getPosAfter(getFaces(false));
 
 		m_cards.Add(card);
 	}
@@ -106,7 +104,7 @@ public class cCardRoots {
 
 		Vector3 start = card.cardPos;
 		start.z = cCard.depthToZ(depth);
-		Vector3 end = target.getPosAfter(target.getFacesWithQueued());
+		Vector3 end = target.getPosAfter(target.getFaces(true));
 		end.z = start.z;
 
 		cFlyingCard flyingCard = new cFlyingCard();
