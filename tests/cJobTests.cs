@@ -33,7 +33,6 @@ public class cJobTests {
 		Assert.Contains("Menu/Buttons0", screen);
 		Assert.DoesNotContain("Menu/Buttons1", screen);
 
-		cGame.m_mode = cEnums.eGAME_MODE.eSTART_DEAL;
 		run("send Menu onStartGame juvenile", "wait 1.2");
 		Assert.Equal("Game", Application.loadedLevelName);
 		Assert.Equal("juvenile", cGlobal.m_rulesFilename);
@@ -47,7 +46,6 @@ public class cJobTests {
 		int[] deck = { 4, 24, 50, 64, 50 };
 		for (int i = 0; i < rules.Length; i++) {
 			cGlobal.m_rulesFilename = rules[i];
-			cGame.m_mode = cEnums.eGAME_MODE.eSTART_DEAL;
 			cHost.start("Game");
 			run("wait 2");
 			Assert.Equal(0, GameObject.FindGameObjectWithTag("GameTimer").GetComponent<cTimer>().curTime);
@@ -103,6 +101,13 @@ public class cJobTests {
 		run("key U");
 		Assert.Equal(50, data.m_deck.m_cards.Count);
 		Assert.Equal(6, data.m_tableaus[0].m_cards.Count);
+
+		for (int i = 0; i < 5; i++) {
+			click(data.m_deck.m_pos);
+			run("wait 2");
+		}
+		Assert.Empty(data.m_deck.m_cards);
+		Assert.Contains("Deck/Sign (-630, 0) sprite Sign_close", run("show"));
 	}
 
 	[Fact]
@@ -280,6 +285,13 @@ public class cJobTests {
 		run("send Code onSelectGameType spiders-cells", "wait 8");
 		Assert.False(find("TypeWindow").activeSelf);
 		Assert.Equal(4, data.m_freecells.Count);
+		Assert.Equal(cEnums.eGAME_MODE.eGAME, cGame.m_mode);
+
+		// the menu, left before a layout is picked, starts the next game dealt
+		cGlobal.m_rulesFilename = "WSpider";
+		cHost.start("Game");
+		run("send Code onMainMenu", "wait 1.5", "send Menu onStartGame pyramid", "wait 8");
+		Assert.Equal(28, data.m_tableaus.Count);
 		Assert.Equal(cEnums.eGAME_MODE.eGAME, cGame.m_mode);
 	}
 

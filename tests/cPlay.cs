@@ -24,7 +24,6 @@ static class cPlay {
 	/// </summary>
 	public static void game(string rules) {
 		cGlobal.m_rulesFilename = rules;
-		cGame.m_mode = cEnums.eGAME_MODE.eSTART_DEAL;
 		cHost.start("Game");
 		run("wait 8");
 	}

@@ -82,6 +82,7 @@ public class cGame : MonoBehaviour
         m_flyingCards = new List<cFlyingCard>();
 
         m_waitAfterMoveCardsBeforeClick = 0;
+        m_mode = cEnums.eGAME_MODE.eSTART_DEAL;
 
         if (cGlobal.m_rulesFilename[0] == 'W') //если это выбор Виндоус - выбираем с какой компоновкой
         {
