@@ -103,7 +103,7 @@ public class cJobTests {
 		Assert.Equal(6, data.m_tableaus[0].m_cards.Count);
 
 		for (int i = 0; i < 5; i++) {
-			click(data.m_deck.m_pos);
+			click(at(data.m_deck));
 			run("wait 2");
 		}
 		Assert.Empty(data.m_deck.m_cards);
