@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
@@ -176,6 +177,27 @@ public class cJobTests {
 		Assert.Equal(17, t.m_cards.Count);
 		Assert.False(t.m_cards[4].isOpen);
 		Assert.Empty(data.m_foundations[0].m_cards);
+
+		// a run that a deck deal completes goes by itself too, and the last one wins the game
+		game("spider-one-suit");
+		t = data.m_tableaus[0];
+		List<cCard> cards = new List<cCard>(data.m_deck.m_cards);
+		foreach (cCardRoots r in data.m_tableaus) cards.AddRange(r.m_cards);
+		foreach (cCard card in cards) {
+			card.myRoot.removeCard(card);
+			data.m_foundations[0].addCard(card);
+		}
+		for (int rank = 13; rank >= 1; rank--) {
+			cCard card = data.m_foundations[0].m_cards.Find(c => (int)c.type == rank);
+			data.m_foundations[0].removeCard(card);
+			(rank > 1 ? t : data.m_deck).addCard(card);
+			card.isOpen = rank > 1;
+			card.render(true);
+		}
+		click(at(data.m_deck));
+		run("wait 3");
+		Assert.Empty(t.m_cards);
+		Assert.True(find("VictoryWindow").activeSelf);
 	}
 
 	[Fact]

@@ -209,10 +209,12 @@ public class cGame : MonoBehaviour
             if (m_waitAndExecuteFunc <= 0)
             {
                 // Reset to a plain 1 s so the next deferred call has a delay, even if the caller
-                // forgets to set one.
+                // forgets to set one. The slot is cleared before the call, so a call the function
+                // schedules itself is kept.
                 m_waitAndExecuteFunc = 1.0f;
-                m_eventFunc(); 
+                funcPtr func = m_eventFunc;
                 m_eventFunc = null;
+                func();
             }
         }
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 
 
@@ -182,20 +183,20 @@ public class cGlobal : MonoBehaviour {
 
 	private static void save() {
 		string filename = Application.persistentDataPath+"/"+"data.xml";
-		// The file is overwritten each time it is saved. Values are written with the current
-		// culture's number format, and load parses them back the same way.
+		// The file is overwritten each time it is saved. Values are written with the invariant
+		// number format, and load parses them back the same way, whatever the locale.
 		StreamWriter fileWriterers=new StreamWriter(filename);
 		fileWriterers.WriteLine("<?xml version='1.0' encoding='windows-1251' ?>");
 		fileWriterers.WriteLine("<data>");
 		
-		fileWriterers.WriteLine("\t<gameVolume>"+m_gameVolume+"</gameVolume>");
-		fileWriterers.WriteLine("\t<musicVolume>"+m_musicVolume+"</musicVolume>");
+		fileWriterers.WriteLine("\t<gameVolume>"+m_gameVolume.ToString(CultureInfo.InvariantCulture)+"</gameVolume>");
+		fileWriterers.WriteLine("\t<musicVolume>"+m_musicVolume.ToString(CultureInfo.InvariantCulture)+"</musicVolume>");
 		fileWriterers.WriteLine("\t<backgroundIndex>"+m_backgroundIndex+"</backgroundIndex>");
 		fileWriterers.WriteLine("\t<cardsBackIndex>"+m_cardsBackIndex+"</cardsBackIndex>");
 		fileWriterers.WriteLine("\t<cardsSetIndex>"+m_cardsSetIndex+"</cardsSetIndex>");
 
 		foreach(KeyValuePair<string,float> e in m_bestTimes) {
-			fileWriterers.WriteLine("\t<best-time rules='"+e.Key + "' time='"+e.Value+"' />");
+			fileWriterers.WriteLine("\t<best-time rules='"+e.Key + "' time='"+e.Value.ToString(CultureInfo.InvariantCulture)+"' />");
 		}
 		
 		fileWriterers.WriteLine("</data>");
@@ -233,9 +234,9 @@ public class cGlobal : MonoBehaviour {
 			XmlNode node=data[0].ChildNodes[i];
 			
 			if(node.Name=="gameVolume"){
-				m_gameVolume=float.Parse(node.InnerText);
+				m_gameVolume=float.Parse(node.InnerText, CultureInfo.InvariantCulture);
 			}else if(node.Name=="musicVolume"){
-				m_musicVolume=float.Parse(node.InnerText);
+				m_musicVolume=float.Parse(node.InnerText, CultureInfo.InvariantCulture);
 			}else if(node.Name=="backgroundIndex"){
 				m_backgroundIndex = int.Parse(node.InnerText);
 			}else if(node.Name=="cardsBackIndex"){
@@ -244,7 +245,7 @@ public class cGlobal : MonoBehaviour {
 				m_cardsSetIndex = int.Parse(node.InnerText);
 			}else if(node.Name=="best-time"){
 				string r = node.Attributes.GetNamedItem("rules").InnerText;
-				float time = float.Parse(node.Attributes.GetNamedItem("time").InnerText);
+				float time = float.Parse(node.Attributes.GetNamedItem("time").InnerText, CultureInfo.InvariantCulture);
 				// Uses the indexer rather than Add, so both saved keys and default keys are
 				// overwritten without a duplicate-key error.
 				m_bestTimes[r] = time;
