@@ -185,22 +185,22 @@ public class cGlobal : MonoBehaviour {
 		string filename = Application.persistentDataPath+"/"+"data.xml";
 		// The file is overwritten each time it is saved. Values are written with the invariant
 		// number format, and load parses them back the same way, whatever the locale.
-		StreamWriter fileWriterers=new StreamWriter(filename);
-		fileWriterers.WriteLine("<?xml version='1.0' encoding='windows-1251' ?>");
-		fileWriterers.WriteLine("<data>");
+		StreamWriter fileWriter=new StreamWriter(filename);
+		fileWriter.WriteLine("<?xml version='1.0' encoding='windows-1251' ?>");
+		fileWriter.WriteLine("<data>");
 		
-		fileWriterers.WriteLine("\t<gameVolume>"+m_gameVolume.ToString(CultureInfo.InvariantCulture)+"</gameVolume>");
-		fileWriterers.WriteLine("\t<musicVolume>"+m_musicVolume.ToString(CultureInfo.InvariantCulture)+"</musicVolume>");
-		fileWriterers.WriteLine("\t<backgroundIndex>"+m_backgroundIndex+"</backgroundIndex>");
-		fileWriterers.WriteLine("\t<cardsBackIndex>"+m_cardsBackIndex+"</cardsBackIndex>");
-		fileWriterers.WriteLine("\t<cardsSetIndex>"+m_cardsSetIndex+"</cardsSetIndex>");
+		fileWriter.WriteLine("\t<gameVolume>"+m_gameVolume.ToString(CultureInfo.InvariantCulture)+"</gameVolume>");
+		fileWriter.WriteLine("\t<musicVolume>"+m_musicVolume.ToString(CultureInfo.InvariantCulture)+"</musicVolume>");
+		fileWriter.WriteLine("\t<backgroundIndex>"+m_backgroundIndex+"</backgroundIndex>");
+		fileWriter.WriteLine("\t<cardsBackIndex>"+m_cardsBackIndex+"</cardsBackIndex>");
+		fileWriter.WriteLine("\t<cardsSetIndex>"+m_cardsSetIndex+"</cardsSetIndex>");
 
 		foreach(KeyValuePair<string,float> e in m_bestTimes) {
-			fileWriterers.WriteLine("\t<best-time rules='"+e.Key + "' time='"+e.Value.ToString(CultureInfo.InvariantCulture)+"' />");
+			fileWriter.WriteLine("\t<best-time rules='"+e.Key + "' time='"+e.Value.ToString(CultureInfo.InvariantCulture)+"' />");
 		}
 		
-		fileWriterers.WriteLine("</data>");
-		fileWriterers.Close();
+		fileWriter.WriteLine("</data>");
+		fileWriter.Close();
 		
 		Debug.Log("save to " + filename);
 	}
