@@ -7,9 +7,9 @@ using Xunit;
 using static cPlay;
 
 /// <summary>
-/// One test a job, played through the host's scenes as a player would.
+/// One test for each thing the game does, played through the host's scenes as a player would.
 /// </summary>
-public class cJobTests {
+public class cGameplayTests {
 
 	[Fact]
 	public void SplashGoesToTheMenuAfterItsDelayAndAKeySkipsIt() {
